@@ -316,6 +316,9 @@ public class UIController : MonoBehaviour
         for (int i = 0; i < trophies.Count; i++)
         {
             Color tempColor = trophies[i].color;
+            // Won trophies are lit; the ones not yet won are dimmed below.
+            tempColor.a = 1f;
+            trophies[i].color = tempColor;
             if (i < 5)
             {
                 if (PlayerPrefsX.GetIntArray("TournamentTrophyWon")[i] == 0)
