@@ -272,7 +272,8 @@ public class GameHost
         string shown = "";
         if (gameObject.GetComponent<Text>() != null)
             shown += " \"" + gameObject.GetComponent<Text>().text + "\"";
-        if (gameObject.GetComponent<Image>() != null)
+        // An image faded out to nothing shows nothing.
+        if (gameObject.GetComponent<Image>() != null && gameObject.GetComponent<Image>().color.a > 0)
             shown += " " + SpriteName(gameObject.GetComponent<Image>().sprite, gameObject.GetComponent<Image>().color.a);
         if (gameObject.GetComponent<SpriteRenderer>() != null)
             shown += " " + SpriteName(gameObject.GetComponent<SpriteRenderer>().sprite, 1);
