@@ -315,11 +315,12 @@ public class GameHost
 
     private static GameObject MakeBall(GameObject parent, string name, Vector3 position)
     {
-        GameObject ball = parent == null ? new GameObject(name) : Child(parent, name, typeof(Ball)).gameObject;
+        GameObject ball = new GameObject(name);
+        ball.transform.parent = parent?.transform;
         ball.transform.position = position;
         ball.AddComponent<SphereCollider>().radius = BallRadius;
         ball.AddComponent<Rigidbody>();
-        if (parent == null) ball.AddComponent<Ball>();
+        ball.AddComponent<Ball>();
         return ball;
     }
 

@@ -54,12 +54,11 @@ namespace UnityEngine
     {
         public Vector3 velocity;
         public bool isKinematic;
-        public float mass = 1;
 
-        /// <summary>An impulse changes the velocity at once; a kinematic body takes no force.</summary>
+        /// <summary>An impulse changes the velocity of a body of mass 1 at once; a kinematic body takes no force.</summary>
         public void AddForce(Vector3 force, ForceMode mode)
         {
-            if (!isKinematic) velocity = velocity + force * (1 / mass);
+            if (!isKinematic) velocity = velocity + force;
         }
     }
 
@@ -78,8 +77,6 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
-        public Vector3 point;
-        public float distance;
     }
 
     public static class Physics
@@ -108,10 +105,7 @@ namespace UnityEngine
                 if (distance < 0 || distance > maxDistance || distance >= nearest) continue;
 
                 nearest = distance;
-                Vector3 centre = ray.origin + ray.direction * distance;
                 hitInfo.transform = collider.transform;
-                hitInfo.distance = distance;
-                hitInfo.point = centre + (collider.transform.position - centre) * (radius / reach);
             }
             return nearest != float.MaxValue;
         }
