@@ -104,8 +104,9 @@ public class BallManager : MonoBehaviour
         bool anyMoving = false;
         foreach (GameObject ball in balls)
         {
-            ball.GetComponent<Ball>().CheckIFMooving = ball.activeSelf && ball.GetComponent<Rigidbody>().velocity.magnitude > 0;
-            anyMoving = anyMoving || ball.GetComponent<Ball>().CheckIFMooving;
+            Ball data = ball.GetComponent<Ball>();
+            data.CheckIFMooving = ball.activeSelf && ball.GetComponent<Rigidbody>().velocity.magnitude > 0;
+            anyMoving = anyMoving || data.CheckIFMooving;
         }
         return anyMoving;
     }
