@@ -231,11 +231,13 @@ public class GameHost
     /// </summary>
     private Rigidbody Body(string number)
     {
+        int ballNumber = int.Parse(number);
         Ball ball = GameObject.sceneObjects.Select(gameObject => gameObject.GetComponent<Ball>())
-            .FirstOrDefault(b => b != null && b.BallNumber == int.Parse(number) && b.gameObject.activeInHierarchy);
+            .FirstOrDefault(b => b != null && b.BallNumber == ballNumber && b.gameObject.activeInHierarchy);
         if (ball == null) throw new ArgumentException("ball " + number + " is not on the table");
-        if (ball.GetComponent<Rigidbody>().isKinematic || Time.timeScale == 0) throw new InvalidOperationException("ball " + number + " can't move now");
-        return ball.GetComponent<Rigidbody>();
+        Rigidbody body = ball.GetComponent<Rigidbody>();
+        if (body.isKinematic || Time.timeScale == 0) throw new InvalidOperationException("ball " + number + " can't move now");
+        return body;
     }
 
     /// <summary>
@@ -269,16 +271,20 @@ public class GameHost
     private static void Describe(Transform transform, string path, StringBuilder lines)
     {
         GameObject gameObject = transform.gameObject;
+        Text text = gameObject.GetComponent<Text>();
+        Image image = gameObject.GetComponent<Image>();
+        SpriteRenderer spriteRenderer = gameObject.GetComponent<SpriteRenderer>();
+        Button button = gameObject.GetComponent<Button>();
         string shown = "";
-        if (gameObject.GetComponent<Text>() != null)
-            shown += " \"" + gameObject.GetComponent<Text>().text + "\"";
+        if (text != null)
+            shown += " \"" + text.text + "\"";
         // An image faded out to nothing shows nothing.
-        if (gameObject.GetComponent<Image>() != null && gameObject.GetComponent<Image>().color.a > 0)
-            shown += " " + SpriteName(gameObject.GetComponent<Image>().sprite, gameObject.GetComponent<Image>().color.a);
-        if (gameObject.GetComponent<SpriteRenderer>() != null)
-            shown += " " + SpriteName(gameObject.GetComponent<SpriteRenderer>().sprite, 1);
-        if (gameObject.GetComponent<Button>() != null)
-            shown += gameObject.GetComponent<Button>().interactable ? " [can be pressed]" : " [can't be pressed]";
+        if (image != null && image.color.a > 0)
+            shown += " " + SpriteName(image.sprite, image.color.a);
+        if (spriteRenderer != null)
+            shown += " " + SpriteName(spriteRenderer.sprite, 1);
+        if (button != null)
+            shown += button.interactable ? " [can be pressed]" : " [can't be pressed]";
         if (shown.Length > 0)
             lines.Append("  ").Append(path.Length > 0 ? path : gameObject.name).Append(':').Append(shown).Append('\n');
 
