@@ -347,7 +347,7 @@ public class AIController : MonoBehaviour
 
         if (Physics.SphereCast(ray, ballRadius, out raycastHit, 1000))
         {
-            if (Vector3.Distance(ballOnPosition, raycastHit.transform.position) < distance)
+            if (raycastHit.distance < distance)
             {
                 return true;
             }
@@ -415,6 +415,7 @@ public class AIController : MonoBehaviour
 
         placePositions = new List<GhostBall>();
         goodPlacePositions = new List<GhostBall>();
+        ghostBall = null;
 
         List<GhostBall> ghostBallNotOutTable = new List<GhostBall>();
         List<GhostBall> ghostBallcueBallNoIntersect = new List<GhostBall>();
@@ -480,7 +481,7 @@ public class AIController : MonoBehaviour
         {
             GhostBall gb = new GhostBall();
             Vector3 posCueLeft = new Vector3(tableMinX + 8 * ballRadius, cueBall.transform.position.y, tableSize.transform.position.z);
-            Vector3 posCueMid = new Vector3(0, cueBall.transform.position.y, tableSize.transform.position.z);
+            Vector3 posCueMid = new Vector3(tableSize.transform.position.x, cueBall.transform.position.y, tableSize.transform.position.z);
             Vector3 posCueRight = new Vector3(tableMaxX - 8 * ballRadius, cueBall.transform.position.y, tableSize.transform.position.z);
 
             ran = r.Next(0, validBalls.Count);
@@ -506,8 +507,7 @@ public class AIController : MonoBehaviour
             ghostBall = gb;
         }
 
-        // If validBalls is empty, this returns whatever ghostBall held from an earlier call,
-        // possibly null.
+        // If validBalls is empty, this returns null.
         return ghostBall;
     }
 

@@ -809,7 +809,7 @@ public class UIController : MonoBehaviour
 
     /// <summary>
     /// Each branch opens the parent of the current screen; screens not listed do nothing. The quit
-    /// backdrop is then hidden.
+    /// backdrop is then hidden, unless the quit dialog was opened.
     /// </summary>
     public void PressBackButton()
     {
@@ -856,9 +856,13 @@ public class UIController : MonoBehaviour
         else if (gameController.screen == GameController.screenInstructions)
             CallSettings();
 
-        screenBackground2.SetActive(false);
-        // Time runs again unless the screen reached is the pause menu.
-        if (gameController.screen != GameController.screenPauseMenu) Time.timeScale = 1;
+        // The quit dialog keeps its backdrop and stopped time; elsewhere the backdrop is hidden and
+        // time runs again unless the screen reached is the pause menu.
+        if (!gameController.quitCalled)
+        {
+            screenBackground2.SetActive(false);
+            if (gameController.screen != GameController.screenPauseMenu) Time.timeScale = 1;
+        }
     }
 
     /// <summary>

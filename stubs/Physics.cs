@@ -77,6 +77,7 @@ namespace UnityEngine
     public struct RaycastHit
     {
         public Transform transform;
+        public float distance;
     }
 
     public static class Physics
@@ -106,6 +107,7 @@ namespace UnityEngine
 
                 nearest = distance;
                 hitInfo.transform = collider.transform;
+                hitInfo.distance = distance;
             }
             return nearest != float.MaxValue;
         }

@@ -150,6 +150,8 @@ public class MenuTests : HostTest
         Assert.True(ui.screenMainMenu.activeSelf);
         Do("UIController.PressBackButton");
         Assert.True(ui.screenQuit.activeSelf);
+        Assert.True(ui.screenBackground2.activeSelf);
+        Assert.Equal(0, Time.timeScale);
     }
 
     [Fact]
