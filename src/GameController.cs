@@ -118,8 +118,8 @@ public class GameController : MonoBehaviour
         ballInHand = false;
 
         ballManager.RackBalls();
-        uiController.SetAllBackToBasicKurwa();
-        uiController.SetInGameIU(player2Index, casinoIndex, casinoIndex, casinoIndex);
+        uiController.HidePottedBalls();
+        uiController.SetInGameUI(player2Index, casinoIndex, casinoIndex, casinoIndex);
 
         PlayingMode = MODE_PLAY;
         PlayerPLaying = HUMAN_PLAYER;

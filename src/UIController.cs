@@ -542,7 +542,7 @@ public class UIController : MonoBehaviour
     /// Shows player and AI names and avatars, the prize for the current venue, and the table and
     /// background sprites, then redraws the potted balls.
     /// </summary>
-    public void SetInGameIU(int aiIndex, int casinoBGIndex, int tableIndex, int tableSideIndex)
+    public void SetInGameUI(int aiIndex, int casinoBGIndex, int tableIndex, int tableSideIndex)
     {
 
         playerInGameName.text = propertiesManager.avatarNames[propertiesManager.GetPlayerIndex()];
@@ -586,7 +586,7 @@ public class UIController : MonoBehaviour
     /// Hides every potted-ball slot by setting its alpha to 0. aiBallsImg must have at least as
     /// many entries as playerBallsImg.
     /// </summary>
-    public void SetAllBackToBasicKurwa()
+    public void HidePottedBalls()
     {
         for (int i = 0; i < playerBallsImg.Count; i++)
         {
