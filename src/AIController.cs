@@ -166,14 +166,14 @@ public class AIController : MonoBehaviour
         // succession can return the same choice.
         System.Random rand = new System.Random();
 
-        int counValidBalls = validBalls.Count;
+        int countValidBalls = validBalls.Count;
         int count = balls.Count;
 
         ghostBalls = new List<GhostBall>();
         ghostBallcueBallNoIntersect = new List<GhostBall>();
         ballHoleNoIntersect = new List<GhostBall>();
 
-        for (int i = 0; i < counValidBalls; ++i)
+        for (int i = 0; i < countValidBalls; ++i)
         {
             List<GhostBall> ghosts = GetGhostBalls(validBalls[i]);
 
@@ -230,9 +230,9 @@ public class AIController : MonoBehaviour
             ran = rand.Next(0, countGhost);
             ghBall = ghostBalls[ran];
         }
-        else if (counValidBalls > 0)
+        else if (countValidBalls > 0)
         {
-            ran = rand.Next(0, counValidBalls);
+            ran = rand.Next(0, countValidBalls);
 
             GhostBall ghB = new GhostBall();
             ghB.BallOnPosition = validBalls[ran].transform.position;
@@ -411,7 +411,7 @@ public class AIController : MonoBehaviour
     /// </summary>
     public GhostBall GetCueBallPlacePosition(List<GameObject> validBalls)
     {
-        int counValidBalls = validBalls.Count;
+        int countValidBalls = validBalls.Count;
 
         placePositions = new List<GhostBall>();
         goodPlacePositions = new List<GhostBall>();
@@ -421,7 +421,7 @@ public class AIController : MonoBehaviour
         List<GhostBall> ghostBallcueBallNoIntersect = new List<GhostBall>();
         List<GhostBall> ballHoleNoIntersect = new List<GhostBall>();
 
-        for (int i = 0; i < counValidBalls; ++i)
+        for (int i = 0; i < countValidBalls; ++i)
         {
             List<GhostBall> ghosts = GetCueBallPlacePositions(validBalls[i]);
 

@@ -7,7 +7,7 @@ public class Ball : MonoBehaviour
 {
     private int ballType;
     private int ballNumber;
-    private bool checkIfMooving = false;
+    private bool isMoving = false;
 
 
     //GETTERS, SETTERS
@@ -23,9 +23,9 @@ public class Ball : MonoBehaviour
         get { return ballNumber; }
     }
 
-    public bool CheckIFMooving
+    public bool IsMoving
     {
-        set { checkIfMooving = value; }
-        get { return checkIfMooving; }
+        set { isMoving = value; }
+        get { return isMoving; }
     }
 }

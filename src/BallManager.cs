@@ -105,8 +105,8 @@ public class BallManager : MonoBehaviour
         foreach (GameObject ball in balls)
         {
             Ball data = ball.GetComponent<Ball>();
-            data.CheckIFMooving = ball.activeSelf && ball.GetComponent<Rigidbody>().velocity.magnitude > 0;
-            anyMoving = anyMoving || data.CheckIFMooving;
+            data.IsMoving = ball.activeSelf && ball.GetComponent<Rigidbody>().velocity.magnitude > 0;
+            anyMoving = anyMoving || data.IsMoving;
         }
         return anyMoving;
     }
@@ -135,7 +135,7 @@ public class BallManager : MonoBehaviour
     {
         GameObject ball = other.gameObject;
         int ballType = ball.GetComponent<Ball>().BallType;
-        bool humanShoots = gameController.PlayerPLaying == GameController.HUMAN_PLAYER;
+        bool humanShoots = gameController.PlayerPlaying == GameController.HUMAN_PLAYER;
 
         ball.SetActive(false);
         ballsOnTable.Remove(ball);

@@ -62,7 +62,7 @@ public class GameController : MonoBehaviour
     private bool ballInHand = false;
 
     public int PlayingMode { get; set; }
-    public int PlayerPLaying { get; set; }
+    public int PlayerPlaying { get; set; }
     public int PlayerBallType { get; set; }
     public int AIBallType { get; set; }
 
@@ -122,7 +122,7 @@ public class GameController : MonoBehaviour
         uiController.SetInGameUI(player2Index, casinoIndex, casinoIndex, casinoIndex);
 
         PlayingMode = MODE_PLAY;
-        PlayerPLaying = HUMAN_PLAYER;
+        PlayerPlaying = HUMAN_PLAYER;
     }
 
     private void Update()
@@ -139,7 +139,7 @@ public class GameController : MonoBehaviour
         if (shotInProgress || ballManager.pottedInShot.Count > 0)
             EndOfShot();
 
-        if (PlayingMode == MODE_PLAY && PlayerPLaying == AI_PLAYER)
+        if (PlayingMode == MODE_PLAY && PlayerPlaying == AI_PLAYER)
             PlayAITurn();
     }
 
@@ -149,7 +149,7 @@ public class GameController : MonoBehaviour
     /// </summary>
     private void EndOfShot()
     {
-        int shooterGroup = PlayerPLaying == HUMAN_PLAYER ? playerBallTypeUI : aiBallTypeUI;
+        int shooterGroup = PlayerPlaying == HUMAN_PLAYER ? playerBallTypeUI : aiBallTypeUI;
         bool cueBallPotted = ballManager.pottedInShot.Contains(ballManager.cueBall);
         bool ownBallPotted = ballManager.pottedInShot.Exists(ball => ball != ballManager.cueBall && ball.GetComponent<Ball>().BallType == shooterGroup);
 
@@ -159,12 +159,12 @@ public class GameController : MonoBehaviour
         if (PlayingMode != MODE_PLAY) return;
 
         if (cueBallPotted || !ownBallPotted)
-            PlayerPLaying = PlayerPLaying == HUMAN_PLAYER ? AI_PLAYER : HUMAN_PLAYER;
+            PlayerPlaying = PlayerPlaying == HUMAN_PLAYER ? AI_PLAYER : HUMAN_PLAYER;
 
         ballInHand = cueBallPotted;
 
         // The player's own cue places no ball, so the cue ball comes back to its starting spot.
-        if (ballInHand && PlayerPLaying == HUMAN_PLAYER)
+        if (ballInHand && PlayerPlaying == HUMAN_PLAYER)
         {
             ballManager.PlaceCueBall(ballManager.cueBallStartPosition);
             ballInHand = false;

@@ -227,7 +227,7 @@ public class UIController : MonoBehaviour
   
         SetTopBarProps(LString.GetString(LString.MENU));
         gameController.PlayingMode = GameController.MODE_PAUSE;
-        gameController.PlayerPLaying = GameController.NO_PLAYER;
+        gameController.PlayerPlaying = GameController.NO_PLAYER;
         gameController.fromPauseMenu = false;
         gameController.pauseSettings = false;
         Time.timeScale = 1;
@@ -345,19 +345,19 @@ public class UIController : MonoBehaviour
         // Stats entries used here: 0 games won, 1 games played, 2 and 3 tournaments won and
         // played, 4 balls potted, 5 win streak, 6 total winnings.
         gamesWonText.text = PlayerPrefsX.GetIntArray("Stats")[0] + " " + LString.GetString(LString.OF) + " " + PlayerPrefsX.GetIntArray("Stats")[1];
-        float winPp = 0;
+        float winPercentage = 0;
         // With no games played the rate stays 0 instead of dividing by zero.
         if (PlayerPrefsX.GetIntArray("Stats")[1] != 0)
-            winPp = ((float)(PlayerPrefsX.GetIntArray("Stats")[0]) / ((float)PlayerPrefsX.GetIntArray("Stats")[1])) * 100;
+            winPercentage = ((float)(PlayerPrefsX.GetIntArray("Stats")[0]) / ((float)PlayerPrefsX.GetIntArray("Stats")[1])) * 100;
         // Example: 3 wins of 7 games gives 42.857, shown as "43 %"; 1 of 20 gives 5, shown as "5
         // %". Both formats round to a whole number.
-        if (winPp < 10)
+        if (winPercentage < 10)
         {
-            winPercentageText.text = winPp.ToString("0") + " %";
+            winPercentageText.text = winPercentage.ToString("0") + " %";
         }
         else
         {
-            winPercentageText.text = winPp.ToString("00") + " %";
+            winPercentageText.text = winPercentage.ToString("00") + " %";
         }
         tournamentsText.text = PlayerPrefsX.GetIntArray("Stats")[2] + " " + LString.GetString(LString.OF) + " " + PlayerPrefsX.GetIntArray("Stats")[3];
         ballsPottedText.text = PlayerPrefsX.GetIntArray("Stats")[4].ToString();
@@ -701,7 +701,7 @@ public class UIController : MonoBehaviour
         TurnOnInGameUI();
 
         screenWinLost.SetActive(true);
-        gameController.PlayerPLaying = GameController.NO_PLAYER;
+        gameController.PlayerPlaying = GameController.NO_PLAYER;
         this.winText.text = winText;
 
         prizeText.text = propertiesManager.i1vs1Prize[casinoIndex].ToString();
@@ -725,7 +725,7 @@ public class UIController : MonoBehaviour
         TurnOnInGameUI();
 
         screenTournamentWinLost.SetActive(true);
-        gameController.PlayerPLaying = GameController.NO_PLAYER;
+        gameController.PlayerPlaying = GameController.NO_PLAYER;
         tournamentWinText.text = winText;
 
         tournamentPrizeText.text = propertiesManager.tournamentPrize[casinoIndex].ToString();

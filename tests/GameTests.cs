@@ -47,11 +47,11 @@ public class GameTests : HostTest
     public void TheAITakesItsTurnAfterAMiss()
     {
         Do("UIController.Call1VS1", "UIController.CallGame", "roll 0", "frames 8");
-        Assert.Equal(GameController.AI_PLAYER, game.PlayerPLaying);
+        Assert.Equal(GameController.AI_PLAYER, game.PlayerPlaying);
         Assert.Contains("0 at (-0.64, 0.03, 0.00) rolling", host.Screen());
 
         Do("frames 10");
-        Assert.Equal(GameController.HUMAN_PLAYER, game.PlayerPLaying);
+        Assert.Equal(GameController.HUMAN_PLAYER, game.PlayerPlaying);
     }
 
     [Fact]
@@ -61,10 +61,10 @@ public class GameTests : HostTest
         Assert.Equal(GameController.STRIPED_BALLS, game.PlayerBallType);
         Assert.Equal(GameController.FULL_BALLS, game.AIBallType);
         Assert.Contains("playerBall 0: smallBallSprites[8]\n", screen);
-        Assert.Equal(GameController.HUMAN_PLAYER, game.PlayerPLaying);
+        Assert.Equal(GameController.HUMAN_PLAYER, game.PlayerPlaying);
 
         Do("pot 3");
-        Assert.Equal(GameController.AI_PLAYER, game.PlayerPLaying);
+        Assert.Equal(GameController.AI_PLAYER, game.PlayerPlaying);
         Assert.Equal(2, PlayerPrefsX.GetIntArray("Stats")[4]);
         Assert.Equal(3, balls.pottedFullBalls[0].GetComponent<Ball>().BallNumber);
     }
@@ -102,7 +102,7 @@ public class GameTests : HostTest
     {
         Do("UIController.Call1VS1", "UIController.CallGame", "pot 0");
 
-        Assert.Equal(GameController.AI_PLAYER, game.PlayerPLaying);
+        Assert.Equal(GameController.AI_PLAYER, game.PlayerPlaying);
         GameObject cueBall = Ball(0);
         Assert.True(cueBall.activeSelf);
         Assert.All(balls.ballsOnTable, ball => Assert.True(Vector3.Distance(ball.transform.position, cueBall.transform.position) >= 2 * GameHost.BallRadius));
