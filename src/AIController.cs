@@ -144,7 +144,7 @@ public class AIController : MonoBehaviour
                 GhostBall ghB = new GhostBall();
                 ghB.GhostPocketPosition = ghostPocketPosition;
                 ghB.BallOnPosition = ball.transform.position;
-                ghB.BallOn = ball.gameObject;
+                ghB.BallOn = ball;
                 ghB.Position = ghostBallPosition;
                 ghB.GhostPocketDistance = Vector3.Distance(cueBall.transform.position, ghostPocketPosition);
 
@@ -236,7 +236,7 @@ public class AIController : MonoBehaviour
 
             GhostBall ghB = new GhostBall();
             ghB.BallOnPosition = validBalls[ran].transform.position;
-            ghB.BallOn = validBalls[ran].transform.gameObject;
+            ghB.BallOn = validBalls[ran];
             ghB.Position = validBalls[ran].transform.position - ballDiameter * (validBalls[ran].transform.position - cueBall.transform.position).normalized;
             ghB.GhostPocketDistance = Vector3.Distance(cueBall.transform.position, validBalls[ran].transform.position);
 
@@ -283,11 +283,10 @@ public class AIController : MonoBehaviour
         float distance = Vector3.Distance(cuePosition, ghostPosition);
 
         Ray ray = new Ray(cuePosition, ghostPosition - cuePosition);
-        RaycastHit raycastHit = new RaycastHit();
 
         // The cast uses the ball radius so that near misses count as blocked; the first hit of any
         // collider within 1000 units is compared, and only hits closer than the target count.
-        if (Physics.SphereCast(ray, ballRadius, out raycastHit, 1000))
+        if (Physics.SphereCast(ray, ballRadius, out RaycastHit raycastHit, 1000))
         {
             if (Vector3.Distance(raycastHit.transform.position, ghostBall.CuePlacePosition) < distance)
             {
@@ -312,9 +311,8 @@ public class AIController : MonoBehaviour
         float distance = Vector3.Distance(cuePosition, ghostPosition);
 
         Ray ray = new Ray(cuePosition, ghostPosition - cuePosition);
-        RaycastHit raycastHit = new RaycastHit();
 
-        if (Physics.SphereCast(ray, ballRadius, out raycastHit, 1000))
+        if (Physics.SphereCast(ray, ballRadius, out RaycastHit raycastHit, 1000))
         {
             if (Vector3.Distance(raycastHit.transform.position, cueBall.transform.position) < distance)
             {
@@ -343,9 +341,8 @@ public class AIController : MonoBehaviour
         float distance = Vector3.Distance(ballOnPosition, ghostPocketPosition);
 
         Ray ray = new Ray(ballOnPosition, ghostPocketPosition - ballOnPosition);
-        RaycastHit raycastHit = new RaycastHit();
 
-        if (Physics.SphereCast(ray, ballRadius, out raycastHit, 1000))
+        if (Physics.SphereCast(ray, ballRadius, out RaycastHit raycastHit, 1000))
         {
             if (raycastHit.distance < distance)
             {
@@ -395,7 +392,7 @@ public class AIController : MonoBehaviour
             GhostBall ghB = new GhostBall();
             ghB.GhostPocketPosition = ghostPocketPosition;
             ghB.BallOnPosition = ball.transform.position;
-            ghB.BallOn = ball.gameObject;
+            ghB.BallOn = ball;
             ghB.Position = ghostBallPosition;
             ghB.CuePlacePosition = cuePosition;
 
@@ -487,7 +484,7 @@ public class AIController : MonoBehaviour
             ran = r.Next(0, validBalls.Count);
 
             gb.BallOnPosition = validBalls[ran].transform.position;
-            gb.BallOn = validBalls[ran].transform.gameObject;
+            gb.BallOn = validBalls[ran];
             gb.Position = validBalls[ran].transform.position;
 
             // If all three are covered, CuePlacePosition stays at its default value.

@@ -104,6 +104,6 @@ public class AvatarWindowScript : MonoBehaviour
             }
         }
 
-        uiController.GetComponent<UIController>().RefreshAvatarSelect();
+        uiController.RefreshAvatarSelect();
     }
 }

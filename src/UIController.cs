@@ -348,7 +348,7 @@ public class UIController : MonoBehaviour
         float winPercentage = 0;
         // With no games played the rate stays 0 instead of dividing by zero.
         if (PlayerPrefsX.GetIntArray("Stats")[1] != 0)
-            winPercentage = ((float)(PlayerPrefsX.GetIntArray("Stats")[0]) / ((float)PlayerPrefsX.GetIntArray("Stats")[1])) * 100;
+            winPercentage = (float)PlayerPrefsX.GetIntArray("Stats")[0] / PlayerPrefsX.GetIntArray("Stats")[1] * 100;
         // Example: 3 wins of 7 games gives 42.857, shown as "43 %"; 1 of 20 gives 5, shown as "5
         // %". Both formats round to a whole number.
         if (winPercentage < 10)
